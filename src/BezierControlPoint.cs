@@ -31,3 +31,24 @@ public interface IBezierControlPoint
 	Vector3 CurrentPosition {get; set;}
 
 }
+
+/// <summary>
+/// A handle of a BezierWaypoint, kept as a child of it.
+/// </summary>
+public class BezierControlPoint : MonoBehaviour, IBezierControlPoint
+{
+
+	public BezierControlPointSide side;
+
+	public BezierControlPointSide Side
+	{
+		get { return side; }
+	}
+
+	public Vector3 CurrentPosition
+	{
+		get { return transform.position - transform.parent.position; }
+		set { transform.position = transform.parent.position + value; }
+	}
+
+}

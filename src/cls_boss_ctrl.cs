@@ -50,13 +50,13 @@ public class cls_boss_ctrl : MonoBehaviour {
 	void Start()
 	{
 		// Shooting is scheduled only if play is running when Start runs.
-		if(_cls_singleton._state_game != level_condition.loading)
+		if(_cls_singleton._state_game != State_Game.play)
 			return;
 		InvokeRepeating("Shoot", 1f,0.8f);
 	}
 	void Update()
 	{
-		if(_cls_singleton._state_game != level_condition.loading)
+		if(_cls_singleton._state_game != State_Game.play)
 		{
 			GetComponent<PolygonCollider2D>().enabled = false;
 		}else{
@@ -99,7 +99,7 @@ public class cls_boss_ctrl : MonoBehaviour {
 	}
 	public void Shoot()
 	{
-		if (_cls_singleton._state_game != level_condition.loading) {
+		if (_cls_singleton._state_game != State_Game.play) {
 			return;
 		}
 		if(_cls_list_boss._list_boss_enable.Contains(gameObject))

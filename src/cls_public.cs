@@ -30,7 +30,10 @@ public class cls_public : MonoBehaviour
 
     /*************************************************************/
     public static string score_id = "YOUR_SCORE_GAME_ID";
-    public static string prefix = "http://score.example:8089/sc/";
+    /// <summary>
+    /// SCORE_SERVER_PREFIX, where set, points the game at another server.
+    /// </summary>
+    public static string prefix = System.Environment.GetEnvironmentVariable("SCORE_SERVER_PREFIX") ?? "http://score.example:8089/sc/";
     /// <summary>
     /// Query parameters are appended by the caller after the "?".
     /// </summary>

@@ -148,7 +148,7 @@ public class cls_singleton_game : MonoBehaviour {
 			case State_Game.gameover:
 				_go_black.transform.localScale = Vector3.one;
 				
-				MyAdvertisement.ShowFullNormal();
+				cls_public.ShowAdmodFullss();
 
 				Instantiate(_go_gameover).name = "game_over";
 				_endgame = true;
@@ -159,7 +159,7 @@ public class cls_singleton_game : MonoBehaviour {
 
 				_go_black.transform.localScale = Vector3.one;
 				
-				MyAdvertisement.ShowFullNormal();
+				cls_public.ShowAdmodFullss();
 
 				Instantiate(_go_next_level).name = "next_level";
 				

@@ -48,9 +48,9 @@ public class cls_system : MonoBehaviour
                      break;
                  case "menu":
                      // Shows the exit dialog when ads are available, otherwise quits.
-                     if (MyAdvertisement.isAd())
+                     if (Application.platform == RuntimePlatform.Android)
                      {
-                         MyAdvertisement.ExitGame();
+                         cls_public.ExitGame();
                      }
                      else
                      {
