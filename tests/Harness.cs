@@ -43,6 +43,14 @@ public abstract class Play : IDisposable
     /// <summary>Runs the commands; returns what they printed.</summary>
     protected static string Run(params string[] commands) { return string.Join("\n", commands.Select(Host.Run)); }
 
+    /// <summary>From the menu, through the level select, into gameplay at the saved level.</summary>
+    protected static cls_singleton_game StartLevel(int level)
+    {
+        PlayerPrefs.SetInt(Global._pf_current_level, level);
+        Run("click btn_play", "wait 1", "click Level" + level, "wait 1");
+        return Find<cls_singleton_game>();
+    }
+
     protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
     protected static GameObject Go(string name) { return GameObject.Find(name); }
 
