@@ -143,7 +143,7 @@ public static class Scenes
         Box(ship, 0.2f, 0.2f);
         Make("pos_gun", body, 0.9f, 0);
         GameObject shield = Sprite(Make("shield", body, 0, 0, "safe", Player), "shield").gameObject;
-        shield.AddComponent<CircleCollider2D>().radius = 1.2f;
+        shield.AddComponent<CircleCollider2D>().radius = 1.5f;
         shield.transform.localScale = Vector3.zero;
         for (int i = 0; i < 3; i++)
         {
@@ -319,15 +319,15 @@ public static class Scenes
         GameObject go = Sprite(Make(name, prefabs, 0, 0, super ? "superboss" : "boss", Enemy), name).gameObject;
         cls_boss_ctrl ctrl = go.AddComponent<cls_boss_ctrl>();
         ctrl._boss = kind;
-        ctrl.health = super ? 200 : 50;
+        ctrl.health = super ? 100 : 50;
         go.AddComponent<PolygonCollider2D>();
         Bar(go.transform);
         bullet_boss shot = (bullet_boss)Math.Min((int)kind, (int)bullet_boss.bullet_super3);
-        ctrl._go_bullet = Make(shot.ToString(), prefabs, 0, 0, "bullet_boss", EnemyBullet);
+        ctrl._go_bullet = Make("boss_" + shot, prefabs, 0, 0, "bullet_boss", EnemyBullet);
         ctrl._go_bullet.AddComponent<cls_bullet_boss>()._bullet = shot;
         ctrl._go_bullet.AddComponent<CircleCollider2D>().radius = 0.1f;
         ctrl._go_bullet.AddComponent<Rigidbody2D>();
-        Sprite(ctrl._go_bullet, shot.ToString());
+        Sprite(ctrl._go_bullet, "boss_" + shot);
         return go;
     }
 

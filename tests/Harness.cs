@@ -16,9 +16,7 @@ using Xunit;
 /// </summary>
 public abstract class Play : IDisposable
 {
-    public static readonly string Prefix;
-
-    static Play() { Prefix = Environment.GetEnvironmentVariable("SCORE_SERVER_PREFIX"); }
+    public static string Prefix { get { return Environment.GetEnvironmentVariable("SCORE_SERVER_PREFIX"); } }
 
     // Before any game code reads them: saved values in a file of the tests' own, and the score
     // server stand-in on a free port of this machine.
@@ -50,6 +48,9 @@ public abstract class Play : IDisposable
         Run("click btn_play", "wait 1", "click Level" + level, "wait 1");
         return Find<cls_singleton_game>();
     }
+
+    /// <summary>Page 1 of the board, as the score server answers it.</summary>
+    protected static string Board() { return new WWW(cls_public.urlTopPlayer + 1).text; }
 
     protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
     protected static GameObject Go(string name) { return GameObject.Find(name); }

@@ -120,7 +120,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random(0);
         internal static void Reset() { rng = new System.Random(0); }
-        public static int seed { set { rng = new System.Random(value); } }
         /// <summary>Whole numbers: max excluded (min when the two meet).</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         /// <summary>Floats: max included.</summary>
