@@ -62,7 +62,7 @@ public static class Scenes
         viewport.fullSize = 3;
 
         GameObject loading = Make("loading", null, 0, 0.5f);
-        loading.AddComponent<UILabel>();
+        loading.AddComponent<UILabel>().text = "LOADING...";
         cls_bg_box_ctrl box = Make("box", null, 0, 0).AddComponent<cls_bg_box_ctrl>();
         box._go_loading = loading;
         box._go_btn_reload = Button("btn_reload", null, 0, -0.5f, typeof(cls_btn_highscore_ctrl));
