@@ -54,7 +54,7 @@ namespace UnityEngine
         static Collider2D pressed;
         static bool mouseWasHeld;
         internal static bool building, mouseDown, mouseUp;
-        internal static double time, unscaledTime;
+        internal static double time;
         internal static float deltaTime, unscaledDeltaTime, timeScale = 1;
         internal static int frame, loadedLevel;
 
@@ -76,7 +76,7 @@ namespace UnityEngine
             AudioListener.volume = 1;
             Random.Reset();
             pendingLevel = -1; pressed = null; mouseWasHeld = mouseHeld = quit = false;
-            time = unscaledTime = 0; timeScale = 1; frame = loadedLevel = 0;
+            time = 0; timeScale = 1; frame = loadedLevel = 0;
             platform = RuntimePlatform.LinuxPlayer;
         }
 
@@ -113,15 +113,15 @@ namespace UnityEngine
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
-            unscaledTime += dt;
             mouseDown = mouseHeld && !mouseWasHeld;
             mouseUp = !mouseHeld && mouseWasHeld;
             mouseWasHeld = mouseHeld;
 
+            // As in Unity, behaviours made last frame start before physics; those made since, before Update.
+            StartNew();
             Physics2D.Step();
             MouseMessages();
-            foreach (MonoBehaviour b in Live<MonoBehaviour>())
-                if (!b.started && b.awoken) { b.started = true; Call(b, "Start", null); }
+            StartNew();
             foreach (MonoBehaviour b in Live<MonoBehaviour>())
                 if (b.started) Call(b, "Update", null);
             foreach (Invocation i in invokes.ToArray())
@@ -146,6 +146,12 @@ namespace UnityEngine
             destroyQueue.Clear();
             DestroyNow(queue);
             if (pendingLevel >= 0) LoadScene(pendingLevel);
+        }
+
+        static void StartNew()
+        {
+            foreach (MonoBehaviour b in Live<MonoBehaviour>())
+                if (!b.started && b.awoken) { b.started = true; Call(b, "Start", null); }
         }
 
         static IEnumerable<T> Live<T>() where T : Behaviour
@@ -211,7 +217,7 @@ namespace UnityEngine
             return found[0];
         }
 
-        public static void Log(Exception e)
+        internal static void Log(Exception e)
         {
             errors.Add(e);
             Console.Error.WriteLine(e);
@@ -357,7 +363,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get { return Runner.deltaTime; } }
         public static float unscaledDeltaTime { get { return Runner.unscaledDeltaTime; } }
-        public static float time { get { return (float)Runner.time; } }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float timeScale { get { return Runner.timeScale; } set { Runner.timeScale = value; } }
     }
