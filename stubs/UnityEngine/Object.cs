@@ -119,7 +119,8 @@ namespace UnityEngine
             if (name.Contains("/"))
             {
                 string[] parts = name.Trim('/').Split('/');
-                Transform t = Find(parts[0]) == null ? null : Find(parts[0]).transform;
+                GameObject root = Find(parts[0]);
+                Transform t = root == null ? null : root.transform;
                 for (int i = 1; i < parts.Length && t != null; i++) t = t.FindChild(parts[i]);
                 return t == null || !t.gameObject.activeInHierarchy ? null : t.gameObject;
             }

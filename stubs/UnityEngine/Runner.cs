@@ -326,7 +326,6 @@ namespace UnityEngine
         {
             if (src is Behaviour) ((Behaviour)dst).isEnabled = ((Behaviour)src).isEnabled;
             foreach (FieldInfo f in Fields(src.GetType())) f.SetValue(dst, Map(f.GetValue(src), map));
-            FillEmpty(dst);
         }
 
         static object Map(object value, Dictionary<Object, Object> map)
