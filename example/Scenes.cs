@@ -113,8 +113,9 @@ public static class Scenes
         game._go_cat_btn.AddComponent<Rigidbody2D>();
         Sound(game._go_cat_btn, "throw");
         GameObject loading = Sprite(Make("loading_btn", prefabs, 0, 0), "loading").gameObject;
-        loading.AddComponent<cls_loading_btn_ctrl>()._go_lbl_percent = Make("percent", loading.transform, 0, 0);
-        loading.GetComponent<cls_loading_btn_ctrl>()._go_lbl_percent.AddComponent<TextMesh>();
+        GameObject percent = Make("percent", loading.transform, 0, 0);
+        percent.AddComponent<TextMesh>();
+        loading.AddComponent<cls_loading_btn_ctrl>()._go_lbl_percent = percent;
         TweenRotation spin = loading.AddComponent<TweenRotation>();
         spin.to = new Vector3(0, 0, -360);
         spin.eventReceiver = loading;
