@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The four scenes, built in code with the objects, names, tags, components and fields that the
-/// scripts look up (shared/ENGINE.md); prefabs wait under an inactive root. Art and sound are
+/// scripts look up; prefabs wait under an inactive root. Art and sound are
 /// named blank placeholders.
 /// </summary>
 public static class Scenes
