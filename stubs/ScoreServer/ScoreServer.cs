@@ -80,9 +80,9 @@ public sealed class ScoreServer : IDisposable
             int page = int.TryParse(query["page"], out number) && number > 0 ? number : 1;
             List<Row> board = rows.Where(r => r.game == game).OrderByDescending(r => r.score).ThenBy(r => r.id).ToList();
             return new XElement("scores", new XAttribute("count", board.Count),
-                board.Skip((page - 1) * PageSize).Take(PageSize).Select(r => new XElement("player",
+                board.Skip((page - 1) * PageSize).Take(PageSize).Select((r, i) => new XElement("player",
                     new XElement("id", r.id), new XElement("name", r.name), new XElement("score", r.score),
-                    new XElement("email", r.email), new XElement("mark", r.mark), new XElement("pos", board.IndexOf(r) + 1)))).ToString();
+                    new XElement("email", r.email), new XElement("mark", r.mark), new XElement("pos", (page - 1) * PageSize + i + 1)))).ToString();
         }
         status = 404;
         return "not found";

@@ -49,7 +49,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> timedDestroys = new List<KeyValuePair<Object, double>>();
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
-        static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
+        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static int pendingLevel = -1;
         static Collider2D pressed;
         static bool mouseWasHeld;
@@ -205,16 +205,15 @@ namespace UnityEngine
         static MethodInfo Lookup(Type type, string name)
         {
             string key = type.FullName + ":" + name;
-            MethodInfo[] found;
+            MethodInfo found;
             if (!methods.TryGetValue(key, out found))
             {
-                found = new MethodInfo[1];
-                for (Type t = type; t != null && found[0] == null; t = t.BaseType)
-                    found[0] = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                for (Type t = type; t != null && found == null; t = t.BaseType)
+                    found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                         .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
                 methods[key] = found;
             }
-            return found[0];
+            return found;
         }
 
         internal static void Log(Exception e)
