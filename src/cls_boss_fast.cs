@@ -19,10 +19,11 @@ public class cls_boss_fast : MonoBehaviour {
 		_cls_list_boss = FindObjectOfType<cls_list_boss_trl>();
 		_singleton = FindObjectOfType<cls_singleton_game>();
 		bezierCurveManager = _go_bezier.GetComponent(typeof( IBezierCurveManager)) as IBezierCurveManager;
-		// This sets the loop time on whichever BezierCurveManager is found first, so every swarm
-		// member shares one loop duration.
-		FindObjectOfType<BezierCurveManager>().SecondsForFullLoop = _time_life;
+		// The loop time is set on this enemy's own path, so the ride lasts its whole life.
+		_go_bezier.GetComponent<BezierCurveManager>().SecondsForFullLoop = _time_life;
 		Destroy(gameObject, _time_life);
+		// As after a collision, the path object goes 2 seconds after the enemy.
+		Destroy(_go_bezier, _time_life + 2);
 		// First point gets only vertical jitter, middle points and their first child handle get
 		// jitter on both axes, and the last point is snapped near the ship, so every path ends at
 		// the player.
@@ -96,6 +97,15 @@ public class cls_boss_fast : MonoBehaviour {
 		// The path object is kept for 2 more seconds after this enemy is destroyed.
 		if ( _go_bezier)
 			Destroy( _go_bezier , 2);
+	}
+
+	/// <summary>
+	/// An enemy that ends by its life timer leaves the target list too.
+	/// </summary>
+	void OnDestroy()
+	{
+		if ( _cls_list_boss )
+			_cls_list_boss._list_boss_enable.Remove( gameObject );
 	}
 
 }

@@ -57,7 +57,10 @@ public class cls_cat_repair_ctrl : MonoBehaviour {
 			{
 				foreach( GameObject _go in _singleton._list_cat_enable)
 				{
-					_go.GetComponent<cls_cat_ctrl>()._super = false;
+					if ( _go.GetComponent<cls_cat_ctrl>() )
+						_go.GetComponent<cls_cat_ctrl>()._super = false;
+					else
+						_go.GetComponent<cls_cat_repair_ctrl>()._super = false;
 					_go.transform.localScale = Vector3.one;
 				}
 			}

@@ -87,8 +87,8 @@ public class cls_hight_score : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(_str_total))
         {
-            // 30 rows per page, e.g. 95 rows gives 95/30+1 = 4 pages.
-            _total = (int.Parse(_str_total) / 30) + 1;
+            // 30 rows per page, e.g. 95 rows gives 94/30+1 = 4 pages and 60 rows gives 2.
+            _total = ((int.Parse(_str_total) - 1) / 30) + 1;
         }
         
         if (_next && _stt_load < _total)

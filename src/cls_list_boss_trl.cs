@@ -111,7 +111,7 @@ public class cls_list_boss_trl : MonoBehaviour {
 	{
 		if ( !_state_instance_boss )
 		{
-			if ( GameObject.FindGameObjectsWithTag("boss").Length == 0 | GameObject.FindGameObjectsWithTag("superboss").Length==0)
+			if ( GameObject.FindGameObjectsWithTag("boss").Length == 0 && GameObject.FindGameObjectsWithTag("superboss").Length==0)
 				_state_instance_boss = true ;
 		}
 		if ( GameObject.FindGameObjectsWithTag("superboss").Length == 0 )

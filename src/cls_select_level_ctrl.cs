@@ -32,8 +32,8 @@ public class cls_select_level_ctrl : Singleton<cls_select_level_ctrl>
 
         // Page of the current level, e.g. level 12 gives page 0 and level 13 gives page 1.
         _page = (_current_level - 1)/12;
-        // Page count, e.g. _max_level 30 gives 30/12+1 = 3.
-        _max_page = _max_level/12 + 1;
+        // Page count, e.g. _max_level 30 gives 29/12+1 = 3 and 24 gives 2.
+        _max_page = (_max_level - 1)/12 + 1;
         Init_Page();
     }
 

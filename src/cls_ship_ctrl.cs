@@ -92,9 +92,9 @@ public class cls_ship_ctrl : MonoBehaviour {
 		if(coll.gameObject.tag == "boss" && health > 0){
 			health -= 100;
 			GameObject _effect_no = _singleton._go_effect_no;
-			Instantiate(_effect_no,transform.localPosition,Quaternion.identity);
+			Instantiate(_effect_no,transform.position,Quaternion.identity);
 
-			GameObject _effect_coin = Instantiate(_singleton._go_effect_coin,coll.gameObject.transform.localPosition,Quaternion.identity) as GameObject;
+			GameObject _effect_coin = Instantiate(_singleton._go_effect_coin,coll.gameObject.transform.position,Quaternion.identity) as GameObject;
 			Destroy(_effect_coin,3);
 		}
 

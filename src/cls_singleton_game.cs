@@ -140,7 +140,7 @@ public class cls_singleton_game : MonoBehaviour {
 		switch(_pr_state_game){
 			case State_Game.play:
 				Time.timeScale = _time_scale;
-				break;
+				return;
 			case State_Game.pause:
 				_go_black.transform.localScale = Vector3.one;
 				Instantiate(_go_pause).name = "pause";

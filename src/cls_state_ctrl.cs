@@ -22,6 +22,8 @@ public class cls_state_ctrl : MonoBehaviour {
 			GetComponent<SpriteRenderer>().color = Color.yellow;
 		}else if(_full){
 			GetComponent<SpriteRenderer>().color = Color.magenta;
+		}else{
+			GetComponent<SpriteRenderer>().color = Color.white;
 		}
 		transform.localScale = new Vector3(percent/100,1,1);
 	}

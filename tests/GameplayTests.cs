@@ -29,6 +29,7 @@ public class GameplayTests : Play
 
     static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
     static string Text(string name) { return Go(name).GetComponent<TextMesh>().text; }
+    static void Clear(string tag) { foreach (GameObject g in GameObject.FindGameObjectsWithTag(tag)) Object.Destroy(g); }
 
     /// <summary>The new objects of that name seen frame by frame for the given time, from the command on.</summary>
     static HashSet<GameObject> Seen(string name, float seconds, string command = "wait 0")
@@ -70,17 +71,22 @@ public class GameplayTests : Play
         Assert.Equal("Warning", Text("message"));
         Run("wait 8");
         Assert.Equal(15, Count("boss_fast(Clone)"));
-        Until(() => waves._stage_boss == 3);
-        Assert.Equal(25, Count("boss1(Clone)"));
-        Assert.Equal(1, Count("boss_super2(Clone)"));
+        // Each wave waits till the enemies of the last one are gone.
+        Assert.Equal(10, Count("boss1(Clone)"));
+        Clear("boss");
+        Until(() => waves._stage_boss == 2);
+        Assert.Equal(15, Count("boss1(Clone)"));
+        Clear("boss");
+        Until(() => Count("boss_super2(Clone)") == 1);
         Assert.False(Find<cls_bg_ctrl>()._move);
         Run("wait 3");
-        Assert.Equal(25, Count("boss1(Clone)"));
+        Assert.Equal(3, waves._stage_boss);
+        Assert.Equal(0, Count("boss1(Clone)"));
 
-        Object.Destroy(GameObject.FindWithTag("superboss"));
+        Clear("superboss");
         Until(() => waves._count_round == 1);
         Assert.Equal(0, waves._stage_boss);
-        Until(() => Count("boss1(Clone)") == 26);
+        Until(() => Count("boss1(Clone)") == 1);
     }
 
     [Fact]
@@ -154,6 +160,7 @@ public class GameplayTests : Play
         cls_boss_fast[] fast = Object.FindObjectsOfType<cls_boss_fast>();
         Assert.True(fast[1].transform.position.x > 4);
         Transform[] paths = fast.Select(f => f._go_bezier.transform).ToArray();
+        Assert.All(paths, p => Assert.Equal(fast[0]._time_life, p.GetComponent<BezierCurveManager>().SecondsForFullLoop));
         Assert.NotEqual(paths[0].GetChild(1).position - paths[0].position, paths[1].GetChild(1).position - paths[1].position);
         foreach (Transform path in paths)
             Assert.InRange(path.GetChild(3).position.y - ship.transform.position.y, -0.1f, 0.5f);
@@ -171,6 +178,15 @@ public class GameplayTests : Play
         Assert.InRange(health - ship.health, 20, 15 * 20);
         Assert.Equal(0, (health - ship.health) % 20);
         Assert.DoesNotContain(waves._list_boss_enable, g => g != null && g.GetComponent<cls_boss_fast>() != null);
+
+        // One that misses the moved ship times out and leaves the target list too.
+        waves.SendMessage("InstanceBossFast", SendMessageOptions.RequireReceiver);
+        Run("wait 0.1");
+        cls_boss_fast miss = Find<cls_boss_fast>();
+        Go("ship_group").transform.position += Vector3.up * 10;
+        Until(() => waves._list_boss_enable.Contains(miss.gameObject), 2);
+        Until(() => miss == null, 2);
+        Assert.DoesNotContain(waves._list_boss_enable, g => g == null);
     }
 
     [Fact]
@@ -286,6 +302,14 @@ public class GameplayTests : Play
         ship.health = full - 100;
         Until(() => ship.health != full - 100);
         Assert.Equal(full - 20, ship.health);
+
+        // One that runs out leaves and ends super mode for the others.
+        GameObject[] repair = game._list_cat_enable.ToArray();
+        repair[0].GetComponent<cls_cat_repair_ctrl>()._health = 0.01f;
+        Run("wait 0.1");
+        Assert.True(repair[0] == null);
+        Assert.Equal(2, game._list_cat_enable.Count);
+        Assert.All(game._list_cat_enable, c => Assert.False(c.GetComponent<cls_cat_repair_ctrl>()._super));
     }
 
     [Fact]

@@ -123,6 +123,11 @@ public class MenuTests : Play
         Run("click bt_play", "wait 0.6");
         Assert.Null(Go("pause"));
         Assert.Equal(game._time_scale, Time.timeScale);
+        Run("click btn_pause", "wait 0.6");
+        game.SendMessage("Nav_State", State_Game.play, SendMessageOptions.DontRequireReceiver);
+        Run("wait 0.1");
+        Assert.Null(Go("pause"));
+        Assert.Equal(game._time_scale, Time.timeScale);
 
         Run("key Escape", "wait 0.3");
         Assert.Null(Go("pause"));
