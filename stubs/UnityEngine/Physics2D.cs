@@ -126,7 +126,7 @@ namespace UnityEngine
 
         static List<Collider2D> Active()
         {
-            return Runner.components.OfType<Collider2D>().Where(c => c.isEnabled && !c.destroyed && c.gameObject.activeInHierarchy).ToList();
+            return Runner.Live<Collider2D>().ToList();
         }
 
         /// <summary>Moves bodies by their velocity, then sends the collision and trigger messages.</summary>

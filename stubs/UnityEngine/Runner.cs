@@ -154,7 +154,7 @@ namespace UnityEngine
                 if (!b.started && b.awoken) { b.started = true; Call(b, "Start", null); }
         }
 
-        static IEnumerable<T> Live<T>() where T : Behaviour
+        internal static IEnumerable<T> Live<T>() where T : Behaviour
         {
             return components.OfType<T>().Where(b => b.isEnabled && !b.destroyed && b.gameObject.activeInHierarchy).ToArray();
         }
