@@ -11,7 +11,7 @@ public class btn_sound : MonoBehaviour
         {
             PlayerPrefs.SetInt(Global._pf_sound, 1);
         }
-        AudioListener.volume = (float)PlayerPrefs.GetInt(Global._pf_sound);
+        AudioListener.volume = PlayerPrefs.GetInt(Global._pf_sound);
 
     }
 

@@ -23,7 +23,7 @@ public class cls_mnu_btn_ctrl : MonoBehaviour
 			    case "btn_sound":
 				    // Abs(v-1) toggles 1 to 0 and 0 to 1.
 				    PlayerPrefs.SetInt(Global._pf_sound, Mathf.Abs(PlayerPrefs.GetInt(Global._pf_sound)-1));
-                    AudioListener.volume = (float)PlayerPrefs.GetInt(Global._pf_sound);
+                    AudioListener.volume = PlayerPrefs.GetInt(Global._pf_sound);
 				    break;
 			    default:
 			    	break;

@@ -13,7 +13,7 @@ public class cls_system : MonoBehaviour
         // Forces a 5:3 aspect on every screen.
         Camera.main.aspect = 1.6666666f;
         // Applies the stored sound state. A missing key reads as 0.
-        AudioListener.volume = (float)PlayerPrefs.GetInt(Global._pf_sound);
+        AudioListener.volume = PlayerPrefs.GetInt(Global._pf_sound);
     }
 
 	 void Start()
