@@ -115,8 +115,7 @@ public class cls_boss_ctrl : MonoBehaviour {
 			{
 				health = Mathf.Clamp(health - coll.gameObject.GetComponent<cls_bullet_player>()._damage,0,full_health);
 				transform.GetComponentInChildren<cls_state_ctrl>().percent = health/full_health *100;
-				GameObject effect = (GameObject)FindObjectOfType<cls_singleton_game>()._go_effect_2;
-				NGUITools.AddChild(gameObject, effect).transform.position = (Vector3)coll.contacts[0].point;
+				NGUITools.AddChild(gameObject, FindObjectOfType<cls_singleton_game>()._go_effect_2).transform.position = coll.contacts[0].point;
 				// A flash starts only from white, so repeated hits don't run overlapping colour
 				// sequences.
 				if(GetComponent<SpriteRenderer>().color == Color.white)
@@ -124,10 +123,8 @@ public class cls_boss_ctrl : MonoBehaviour {
 			}
 			else
 			{
-				GameObject go_effect = _cls_singleton._go_effect_no;
-				Instantiate(go_effect,transform.localPosition,Quaternion.identity);
-				GameObject go_effect_coin = _cls_singleton._go_effect_coin;
-				Destroy(Instantiate(go_effect_coin,transform.localPosition,Quaternion.identity),3f);
+				Instantiate(_cls_singleton._go_effect_no,transform.localPosition,Quaternion.identity);
+				Destroy(Instantiate(_cls_singleton._go_effect_coin,transform.localPosition,Quaternion.identity),3f);
 				if(_cls_list_boss._list_boss_enable.Contains(gameObject))
 					_cls_list_boss._list_boss_enable.Remove(gameObject);
 				Destroy(gameObject);

@@ -57,9 +57,8 @@ public class cls_btn_combo : MonoBehaviour {
 		GameObject _go_effect = NGUITools.AddChild(gameObject , _effect );
 		// The effect is moved 0.02 toward the camera so it draws over the sprite.
 		_go_effect.transform.localPosition += new Vector3( 0 , 0 , -0.02f );
-		GameObject _go = _sprite.gameObject ;
 		_sprite.color = Color.white ;
-		TweenRotation _tween_ro = _go.AddComponent<TweenRotation>();
+		TweenRotation _tween_ro = _sprite.gameObject.AddComponent<TweenRotation>();
 		_tween_ro.from = Vector3.zero ;
 		_tween_ro.to = Vector3.up * -360 ;
 		_tween_ro.duration = 1 ;

@@ -87,10 +87,9 @@ public class cls_bullet_player : MonoBehaviour {
 			_velocity = Vector3.right *1.5f *_speed;
 			_move = true ;
 		}else{
-			int _coujnt_enable = _list_boss._list_boss_enable.Count ;
 			if ( _list_boss._list_boss_enable.Count >= 1 )
 			{
-				int _boss_enable_random = Random.Range(0 , Mathf.Max(0 , _coujnt_enable)) ;
+				int _boss_enable_random = Random.Range(0 , Mathf.Max(0 , _list_boss._list_boss_enable.Count)) ;
 				// A destroyed target compares false in Unity, and the shot then aims at (4, 0).
 				if ( _list_boss._list_boss_enable[_boss_enable_random]  )
 					_target = _list_boss._list_boss_enable[_boss_enable_random].transform.position ;

@@ -138,7 +138,6 @@ public class cls_hight_score : MonoBehaviour
             GameObject _go_rank = NGUITools.AddChild(_go_root_grid, _go_item);
             // Global rank on page 2, row 0 is 0+1+30 = 31.
             _go_rank.name = "item" + (i + 1 + ((_stt_load - 1) * 30));
-            cls_public _cls = new cls_public();
             if (_stt_load == 1)
             {
                 _go_rank.GetComponentsInChildren<UILabel>()[0].text = (i + 1).ToString();

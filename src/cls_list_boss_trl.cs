@@ -43,7 +43,7 @@ public class cls_list_boss_trl : MonoBehaviour {
 			case 0 :
 				if ( _count_boss < 10 )
 				{
-					GameObject _go = Instantiate( _list_boss[0] ) as GameObject ;
+					Instantiate( _list_boss[0] ) ;
 					_count_boss ++ ;
 				}else if ( _count_boss == 10 )
 				{
@@ -57,7 +57,7 @@ public class cls_list_boss_trl : MonoBehaviour {
 			case 1 :
 			if ( _count_boss < 15 )
 			{
-				GameObject _go = Instantiate( _list_boss[0] ) as GameObject ;
+				Instantiate( _list_boss[0] ) ;
 				_count_boss ++ ;
 			}else if ( _count_boss == 15 )
 			{
@@ -69,7 +69,7 @@ public class cls_list_boss_trl : MonoBehaviour {
 			case 2 :
 			if ( _count_boss < 1 )
 			{
-				GameObject _go = Instantiate( _list_boss[3] ) as GameObject ;
+				Instantiate( _list_boss[3] ) ;
 				// Spawning pauses right after this single spawn, until Update sees the tagged
 				// enemies gone.
 				_state_instance_boss = false ;

@@ -57,8 +57,7 @@ public class cls_ship_ctrl : MonoBehaviour {
 		state_die = true;
 
 		audio.Play();
-		GameObject _effect_no = _singleton._go_effect_no;
-		Instantiate(_effect_no,transform.position,Quaternion.identity);
+		Instantiate(_singleton._go_effect_no,transform.position,Quaternion.identity);
 
 		// The grandparent is the object that is tweened downward; any running TweenPosition is
 		// removed first so the two tweens do not fight.
@@ -91,8 +90,7 @@ public class cls_ship_ctrl : MonoBehaviour {
 
 		if(coll.gameObject.tag == "boss" && health > 0){
 			health -= 100;
-			GameObject _effect_no = _singleton._go_effect_no;
-			Instantiate(_effect_no,transform.position,Quaternion.identity);
+			Instantiate(_singleton._go_effect_no,transform.position,Quaternion.identity);
 
 			GameObject _effect_coin = Instantiate(_singleton._go_effect_coin,coll.gameObject.transform.position,Quaternion.identity) as GameObject;
 			Destroy(_effect_coin,3);

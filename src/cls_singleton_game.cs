@@ -110,8 +110,7 @@ public class cls_singleton_game : MonoBehaviour {
 
 	public void Instance_Loading(GameObject _pr_cat_btn){
 		GameObject _go_loading = NGUITools.AddChild(_pr_cat_btn, _go_loading_btn);
-		cls_loading_btn_ctrl loading = _go_loading.GetComponent<cls_loading_btn_ctrl>();
-		loading._parent = _pr_cat_btn;
+		_go_loading.GetComponent<cls_loading_btn_ctrl>()._parent = _pr_cat_btn;
 	}
 
 	void Instance_Cat(GameObject _pr_cat_btn){
