@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class cls_btn_next_ctrl : MonoBehaviour
 {
-    cls_select_level_ctrl _cls_next_level;
+    cls_select_level_ctrl _cls_select_level;
 
 	void Start()
 	{
         // Looked up once. Pressing before Start has run would find it null.
-        _cls_next_level = FindObjectOfType<cls_select_level_ctrl>();
+        _cls_select_level = FindObjectOfType<cls_select_level_ctrl>();
 	}
 
 	void Update()
@@ -20,10 +20,10 @@ public class cls_btn_next_ctrl : MonoBehaviour
 			    case "btn_next":
                     // +1 moves to the next page and -1 to the previous. DontRequireReceiver avoids
                     // an error when no Change_level method exists.
-                    _cls_next_level.SendMessage("Change_level", 1, SendMessageOptions.DontRequireReceiver);
+                    _cls_select_level.SendMessage("Change_level", 1, SendMessageOptions.DontRequireReceiver);
 				    break;
 			    case "btn_pre":
-                    _cls_next_level.SendMessage("Change_level", -1, SendMessageOptions.DontRequireReceiver);
+                    _cls_select_level.SendMessage("Change_level", -1, SendMessageOptions.DontRequireReceiver);
 				    break;
                 case "btn_back":
                     Application.LoadLevel(Global._scene_menu);

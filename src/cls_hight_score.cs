@@ -5,7 +5,7 @@ using System.Xml;
 
 /// <summary>
 /// Shows the online leaderboard one page of 30 rows at a time. GetScores fills _dir and raises
-/// ttLoad, and Update builds the rows on the next frame.
+/// _loaded, and Update builds the rows on the next frame.
 /// </summary>
 public class cls_hight_score : MonoBehaviour
 {
@@ -14,7 +14,7 @@ public class cls_hight_score : MonoBehaviour
     public GameObject _go_root_grid;
     public GameObject _go_item;
     public string _str_total;
-    bool ttLoad;
+    bool _loaded;
     GameObject _go_loading;
     public Dictionary<int, TopPlayerData> _dir = new Dictionary<int, TopPlayerData>{
     };
@@ -72,7 +72,7 @@ public class cls_hight_score : MonoBehaviour
                     _dir.Add(i, _data);
                 }
                 // Hands the rows to Update, which builds them in LoadList.
-                ttLoad = true;
+                _loaded = true;
             }
         }
     }
@@ -153,7 +153,7 @@ public class cls_hight_score : MonoBehaviour
         // Emptied so the next page can reuse keys 0..n, and the flag is dropped so the rows are
         // built once.
         _dir.Clear();
-        ttLoad = false;
+        _loaded = false;
         _go_root_grid.GetComponent<UIGrid>().Reposition();
         // Re-enables the existing SpringPanel, or adds one when none exists.
         if (GetComponent<SpringPanel>())
@@ -173,7 +173,7 @@ public class cls_hight_score : MonoBehaviour
             // Escape returns to scene index 0.
             Application.LoadLevel(0);
         }
-        if (ttLoad)
+        if (_loaded)
         {
             LoadList();
         }

@@ -23,8 +23,8 @@ public class cls_loading_btn_ctrl : MonoBehaviour {
 	{
 			_time_life += Time.fixedDeltaTime ;
 			// Cycles 0-3 dots, advancing every 0.2 s.
-			int a = Mathf.RoundToInt( _time_life *5 ) %4 ;
-				_go_lbl_percent.GetComponent<TextMesh>().text = string.Empty.PadLeft(a , '.');
+			int _count_dot = Mathf.RoundToInt( _time_life *5 ) %4 ;
+				_go_lbl_percent.GetComponent<TextMesh>().text = string.Empty.PadLeft(_count_dot , '.');
 	}
 
 	public void Instance_Cat()

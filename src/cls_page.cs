@@ -22,11 +22,11 @@ public class cls_page : MonoBehaviour
                 // The last page may hold fewer than 12 buttons.
                 if (_level <= _max_level)
                 {
-                    GameObject _current_level = NGUITools.AddChild(gameObject, _go_btn_level);
-                    _current_level.name = "Level" + _level;
-                    cls_btn_next_level _cls = _current_level.GetComponent<cls_btn_next_level>();
+                    GameObject _go_level = NGUITools.AddChild(gameObject, _go_btn_level);
+                    _go_level.name = "Level" + _level;
+                    cls_btn_next_level _cls = _go_level.GetComponent<cls_btn_next_level>();
                     _cls._level = _level;
-                    bool _bool;
+                    bool _enable;
                     // Levels up to _max_complete are unlocked. The highest one pulses and gets a
                     // rotating bound sprite.
                     if (_level <= _max_complete)
@@ -37,8 +37,8 @@ public class cls_page : MonoBehaviour
                             _scale.Add("scale", Vector3.one*1.1f);
                             _scale.Add("looptype", iTween.LoopType.pingPong);
                             _scale.Add("time", 0.8f);
-                            iTween.ScaleTo(_current_level, _scale);
-                            GameObject go_bound = NGUITools.AddChild(_current_level, FindObjectOfType<cls_select_level_ctrl>()._go_bt_bound);
+                            iTween.ScaleTo(_go_level, _scale);
+                            GameObject go_bound = NGUITools.AddChild(_go_level, FindObjectOfType<cls_select_level_ctrl>()._go_bt_bound);
                             go_bound.name = "bt_bound";
                             // Sorting order 5 draws the bound over the button.
                             go_bound.GetComponent<SpriteRenderer>().sortingOrder = 5;
@@ -48,23 +48,23 @@ public class cls_page : MonoBehaviour
                                 "easetype", iTween.EaseType.linear,
                                 "looptype", iTween.LoopType.pingPong));                           
                         }
-                        _bool = true;
+                        _enable = true;
 
                     }
                     else
                     {
                         // Locked levels rotate back and forth instead.
-                        _bool = false;
-                        iTween.RotateTo(_current_level, iTween.Hash(
+                        _enable = false;
+                        iTween.RotateTo(_go_level, iTween.Hash(
                                 "z", -180,
                                 "time", 5,
                                 "easetype", iTween.EaseType.linear,
                                 "looptype", iTween.LoopType.pingPong));
                     }
                     // Centres the grid: x runs from -1.5 to 1.5, y from 1 to -1.
-                    _current_level.transform.position = new Vector3(j - 1.5f, 1 - i);
+                    _go_level.transform.position = new Vector3(j - 1.5f, 1 - i);
                     // Sent last so the sprite and collider match the lock state.
-                    _cls.SendMessage("SetState", _bool, SendMessageOptions.DontRequireReceiver);
+                    _cls.SendMessage("SetState", _enable, SendMessageOptions.DontRequireReceiver);
                 }
             }
         }
