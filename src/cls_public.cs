@@ -61,7 +61,7 @@ public class cls_public : MonoBehaviour
         }
     }
 
-    public static void ShowAdmodFullss()
+    public static void ShowAdmobFull()
     {
         if (Application.platform == RuntimePlatform.Android)
         {

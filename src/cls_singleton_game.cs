@@ -147,7 +147,7 @@ public class cls_singleton_game : MonoBehaviour {
 			case State_Game.gameover:
 				_go_black.transform.localScale = Vector3.one;
 				
-				cls_public.ShowAdmodFullss();
+				cls_public.ShowAdmobFull();
 
 				Instantiate(_go_gameover).name = "game_over";
 				_endgame = true;
@@ -158,7 +158,7 @@ public class cls_singleton_game : MonoBehaviour {
 
 				_go_black.transform.localScale = Vector3.one;
 				
-				cls_public.ShowAdmodFullss();
+				cls_public.ShowAdmobFull();
 
 				Instantiate(_go_next_level).name = "next_level";
 				
